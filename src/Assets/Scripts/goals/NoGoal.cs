@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class NoGoal : MonoBehaviour
+{
+	// Use this for initialization
+	void Start()
+	{
+
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+}

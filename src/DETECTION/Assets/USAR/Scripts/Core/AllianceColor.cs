@@ -1,0 +1,5 @@
+public enum AllianceColor {
+    None,
+    Red,
+    Blue
+}

@@ -1,0 +1,7 @@
+using System;
+
+public interface ComponentPuppet
+{
+    string GetDataName();
+    void PutData(System.Object data);
+}

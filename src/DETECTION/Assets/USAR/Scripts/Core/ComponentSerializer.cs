@@ -1,0 +1,8 @@
+using System;
+
+public interface ComponentSerializer
+{
+    bool HasData();
+    string GetDataName();
+    System.Object GetData();
+}

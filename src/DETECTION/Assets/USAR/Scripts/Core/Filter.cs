@@ -1,0 +1,5 @@
+public interface Filter {
+    void push(double datum);
+    double get();
+    void reset(double init);
+}

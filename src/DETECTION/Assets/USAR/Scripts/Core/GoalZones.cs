@@ -1,0 +1,6 @@
+public enum GoalZones {
+    five,
+    ten,
+    twenty,
+    none
+}

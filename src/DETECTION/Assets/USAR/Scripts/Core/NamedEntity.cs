@@ -1,0 +1,6 @@
+using System.Xml.Serialization;
+
+public interface NamedEntity {
+    [XmlAttribute]
+    string name { get; }
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+public static class StaticVars{
+	public static bool SkillsRig = true;
+}
