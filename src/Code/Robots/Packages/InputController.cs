@@ -52,7 +52,7 @@ public class InputController : MonoBehaviour {
 
 	void FixedUpdate () {
 
-		if (RobotCControl.state != RobotCControl.TEmulatorState.Running || allowInputControllerAlways) {
+		if (RobotCControl.state != TEmulatorState.ESRunning || allowInputControllerAlways) {
 			InUse = false;
 			foreach (var m in mapping) {
 				float value = m.axes.Select(a => a.Get()).MaxBy(a => Mathf.Abs (a));

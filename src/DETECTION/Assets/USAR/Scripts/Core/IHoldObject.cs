@@ -16,4 +16,6 @@ public interface IHoldObject {
      * Returns an IEnumerable to iterate over each held Rigidbody
      */
     IEnumerable<Rigidbody> Held { get; }
+
+    Transform transform { get; }
 }

@@ -1,0 +1,10 @@
+public enum TPlatformType {
+    Null,
+    WinPlayer,
+    Holonomic,
+    GTCompatible,
+    FRC,
+    IPacRobot2012,
+    UnityFlashHolonomic,
+    UnityFlash
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace SXML {
+    public interface IImage {
+        Texture2D GetImage();
+    }
+}
