@@ -81,6 +81,8 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get { return t; } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
         public GameObject gameObject { get { return this; } }
 
         internal Component Attach(Type type)
@@ -482,30 +484,29 @@ namespace UnityEngine
             else DestroyNow(o);
         }
 
+        // A destroyed object's scripts all get OnDisable, then OnDestroy, before any of its parts go.
         static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
             var g = o as GameObject;
-            if (g != null)
+            var objects = g != null ? Tree(g).ToList() : new List<GameObject>();
+            var parts = g != null ? objects.SelectMany(x => x.components).ToList() : new List<Component> { (Component)o };
+            var scripts = parts.OfType<MonoBehaviour>().Where(b => b.awoken).ToList();
+            foreach (var b in scripts.Where(b => b.enabled && b.gameObject.activeInHierarchy)) Call(b, "OnDisable");
+            foreach (var b in scripts) Call(b, "OnDestroy");
+            foreach (var c in parts)
             {
-                foreach (var c in g.transform.children.ToList()) DestroyNow(c.gameObject);
-                foreach (var c in g.components.ToList()) DestroyNow(c);
-                o.destroyed = true;
-                if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
-                Scene.Remove(g);
-                return;
+                c.destroyed = true;
+                if (g == null && !(c is Transform)) c.go.components.Remove(c);
+                Coroutines.RemoveAll(x => x.owner == c);
+                Invokes.RemoveAll(i => i.owner == c);
             }
-            var b = o as MonoBehaviour;
-            if (b != null && b.awoken)
+            foreach (var x in objects)
             {
-                if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnDisable");
-                Call(b, "OnDestroy");
+                x.destroyed = true;
+                Scene.Remove(x);
             }
-            o.destroyed = true;
-            var comp = o as Component;
-            if (comp != null && !(comp is Transform)) comp.go.components.Remove(comp);
-            Coroutines.RemoveAll(c => c.owner == o);
-            Invokes.RemoveAll(i => i.owner == o);
+            if (g != null && g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
         }
 
         // Unity's serializer gives each serialized string, array, list and style field of a script a value.

@@ -59,7 +59,7 @@ public class PhysicsPrismaticJoint : RobotJoint
         {
             value = Mathf.Clamp(value, minPos, maxPos);
             if (freeSpin && !enablePuppet)
-                rigidbody.position = transform.TransformPoint(neutralPosition + value * Axis);
+                rigidbody.position = transform.parent.TransformPoint(neutralPosition + value * Axis);
             else
                 transform.localPosition = neutralPosition + value * Axis;
             lastPos = value;

@@ -372,13 +372,13 @@ public class Starstruck : MonoBehaviour
 
             if (LevelInfo.currentStartingPoint.color == AllianceColor.Red)
             {
-                blueTotal = blueFar + blueNear + blueHolding + blueFloating;
-                redTotal = redFar + redNear + robotElav + redHolding + redFloating;
+                blueTotal = blueFar + blueNear + blueHolding + blueFloating + blueBonus;
+                redTotal = redFar + redNear + robotElav + redHolding + redFloating + redBonus;
             }
             else
             {
-                blueTotal = blueFar + blueNear + robotElav + blueHolding + blueFloating;
-                redTotal = redFar + redNear + redHolding + redFloating;
+                blueTotal = blueFar + blueNear + robotElav + blueHolding + blueFloating + blueBonus;
+                redTotal = redFar + redNear + redHolding + redFloating + redBonus;
             }
             if (LevelInfo.currentStartingPoint.color == AllianceColor.Red)
             {

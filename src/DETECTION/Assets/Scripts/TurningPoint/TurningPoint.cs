@@ -97,6 +97,7 @@ public class TurningPoint : GameManager
                 } else if (parkingIndex == 3) {
                     if (hasAutonEnded) {
                         parkingKing.blueScore = parkingKing.multiplier;
+                        parkingTeam.blueScore = 0;
                     } else {
                         parkingKing.blueScore = 0;
                         parkingTeam.blueScore = 0;
@@ -112,6 +113,7 @@ public class TurningPoint : GameManager
                 } else if (parkingIndex == 3) {
                     if (hasAutonEnded) {
                         parkingKing.redScore = parkingKing.multiplier;
+                        parkingTeam.redScore = 0;
                     } else {
                         parkingKing.redScore = 0;
                         parkingTeam.redScore = 0;
