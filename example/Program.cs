@@ -72,7 +72,7 @@ public static class Program
     }
 
     // Gives each texture field a scene would set a blank placeholder named after the field.
-    static T Art<T>(T component) where T : Component
+    public static T Art<T>(T component) where T : Component
     {
         foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
             if (f.FieldType == typeof(Texture2D) || f.FieldType == typeof(Texture))
@@ -95,7 +95,7 @@ public static class Program
         Art(screen.AddComponent<Splash>());
     }
 
-    static void Menu()
+    public static void Menu()
     {
         var menu = new GameObject("Menu");
         Art(menu.AddComponent<MenuNavigation>()).hasLogin = true;

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,19 +18,6 @@ public class FrontEndTests
         MenuNavigation.bDrawAchievementWindow = false;
         Host.Resources["Robots/Fantasticbot"] = Host.Resources["Robots/Scissorbot"] = new GameObject("robot", typeof(RobotControl));
     }
-
-    // Each texture field a scene would set gets a blank placeholder named after the field.
-    static T Art<T>(T screen) where T : Component
-    {
-        foreach (var f in typeof(T).GetFields())
-            if (f.FieldType == typeof(Texture) || f.FieldType == typeof(Texture2D))
-                f.SetValue(screen, new Texture2D(1, 1) { name = f.Name });
-        return screen;
-    }
-
-    // The menu scene as the example builds it.
-    static readonly Action Menu = (Action)Delegate.CreateDelegate(typeof(Action),
-        typeof(Program).GetMethod("Menu", BindingFlags.NonPublic | BindingFlags.Static));
 
     static void Click(string name, int frames = 1)
     {
@@ -59,7 +45,7 @@ public class FrontEndTests
     {
         Host.Reset();
         NewRun(new NullSession());
-        Art(new GameObject("Login").AddComponent<LoginGUI>());
+        Program.Art(new GameObject("Login").AddComponent<LoginGUI>());
         Host.Frame();
         Assert.Contains("backgroundCS2N", Host.Drawn);
 
@@ -107,7 +93,7 @@ public class FrontEndTests
         Host.Reset();
         NewRun(new NullSession());
         typeof(Splash).GetField("bAutoKickedIntoMenuAlready", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Host.AddLevel("Login", () => Art(new GameObject("Splash").AddComponent<Splash>()));
+        Host.AddLevel("Login", () => Program.Art(new GameObject("Splash").AddComponent<Splash>()));
         Host.AddLevel("Menu", () => { });
         Application.LoadLevel("Login");
         Host.Frame();
@@ -133,7 +119,7 @@ public class FrontEndTests
         NewRun(new GuestSession());
         QualitySettings.SetQualityLevel(2);
         Host.AddLevel("Login", () => { });
-        Host.AddLevel("Menu", Menu);
+        Host.AddLevel("Menu", Program.Menu);
         Host.AddLevel("NothinButNet", () => { });
         Application.LoadLevel("Menu");
         Host.Frame();
@@ -187,7 +173,7 @@ public class FrontEndTests
         // Signing in again finds the badges kept with the account.
         Session.current = new LocalSession();
         Session.current.Login("ann", "pw", result => { });
-        Host.AddLevel("Menu", Menu);
+        Host.AddLevel("Menu", Program.Menu);
         Application.LoadLevel("Menu");
         Click("badgeButton");
         Assert.Contains("Ann Lee's Badges: ", Host.Drawn);

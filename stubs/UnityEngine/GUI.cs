@@ -24,7 +24,6 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background;
-        public Color textColor;
     }
 
     public class GUIStyle
@@ -33,17 +32,15 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
         public RectOffset overflow = new RectOffset();
         public float fixedWidth, fixedHeight;
-        public int fontSize;
 
         public GUIStyle() { }
         public GUIStyle(GUIStyle other)
         {
             name = other.name;
-            normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
+            normal = new GUIStyleState { background = other.normal.background };
             overflow = other.overflow;
             fixedWidth = other.fixedWidth;
             fixedHeight = other.fixedHeight;
-            fontSize = other.fontSize;
         }
         public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 
@@ -76,7 +73,6 @@ namespace UnityEngine
         public GUIStyle box = new GUIStyle { name = "box" };
         public GUIStyle textField = new GUIStyle { name = "textfield" };
         public GUIStyle window = new GUIStyle { name = "window" };
-        public GUIStyle verticalSlider = new GUIStyle { name = "verticalslider" };
     }
 
     public class GUILayoutOption { }

@@ -21,8 +21,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -79,7 +78,6 @@ namespace UnityEngine
         }
 
         public string tag = "Untagged";
-        public int layer;
         public Transform transform { get { return t; } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -204,13 +202,12 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.Coroutines.RemoveAll(c => c.owner == this); }
         public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.Pending { owner = this, method = methodName, at = Time.time + time }); }
         public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 localPos;
         Quaternion localRot = Quaternion.identity;
@@ -221,7 +218,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return scale; } set { scale = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Transform parent
         {
@@ -238,9 +234,6 @@ namespace UnityEngine
             }
         }
         public Transform root { get { return parentT == null ? this : parentT.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Transform Find(string name)
         {
             Transform cur = this;
@@ -271,7 +264,6 @@ namespace UnityEngine
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 lossyScale { get { return parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -562,7 +554,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject g, Transform parent, Dictionary<Object, Object> map)
         {
-            var c = new GameObject(g.name) { tag = g.tag, layer = g.layer };
+            var c = new GameObject(g.name) { tag = g.tag };
             c.activeSelfFlag = g.activeSelfFlag;
             map[g] = c;
             map[g.transform] = c.transform;

@@ -154,13 +154,12 @@ namespace UnityEngine
     public struct JointSpring { public float spring, damper, targetPosition; }
     public struct JointLimits { public float min, max, minBounce, maxBounce; }
     public enum JointDriveMode { None = 0, Position = 1, Velocity = 2, PositionAndVelocity = 3 }
-    public struct JointDrive { public JointDriveMode mode; public float positionSpring, positionDamper, maximumForce; }
+    public struct JointDrive { public JointDriveMode mode; public float maximumForce; }
 
     public class Joint : Component
     {
         public Rigidbody connectedBody;
         public Vector3 axis = Vector3.right;
-        public Vector3 anchor;
     }
 
     public class HingeJoint : Joint

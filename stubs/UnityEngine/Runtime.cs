@@ -85,7 +85,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static string GetString(string key, string defaultValue = "") { string v; return Prefs.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static void Save() { }
     }
 
     public static class Resources
@@ -135,7 +134,6 @@ namespace UnityEngine
         public AudioClip audioClip;
         float startedAt = float.NaN;
         public void Play() { startedAt = Time.time; }
-        public void Stop() { startedAt = float.NaN; }
         public bool isPlaying { get { return !float.IsNaN(startedAt) && (loop || Time.time < startedAt + duration); } }
     }
 
@@ -144,7 +142,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Camera : Behaviour
