@@ -74,6 +74,20 @@ public class MatchTests
         var preload = hold.holding;
         Assert.Equal("preload", preload.name);
 
+        var magnet = new GameObject("magnet").AddComponent<GoalMagnet>();
+        magnet.target = game.redHighGoal.transform;
+        var pulled = Ball("pulled");
+        pulled.transform.position = new Vector3(0, 0, 1);
+        var eaten = Ball("eaten");
+        eaten.AddComponent<MeshFilter>();
+        Host.Frame();
+        magnet.SendMessage("OnTriggerEnter", pulled.collider);
+        new GameObject("exit", typeof(BallEaterExit)).SendMessage("OnTriggerEnter", eaten.collider);
+        Host.Frame(50);
+        Assert.Equal(0.5f, 1 - pulled.transform.position.z, 1); // pulled for half a second
+        Assert.Equal(RigidbodyConstraints.FreezeAll, eaten.rigidbody.constraints);
+        Assert.False(eaten.activeSelf);
+
         RobotCControl.StartProgram();
         var regular = Ball("ball");
         regular.GetComponent<BallType>().value = BallType.Type.regular;
@@ -141,7 +155,16 @@ public class MatchTests
         cube.SetActive(false);
         game.cube = cube.transform;
         var star = Ball("gameStar");
+        var spots = Enumerable.Range(0, 4).Select(i => new GameObject("start spot").transform).ToArray();
+        spots[1].position = new Vector3(2, 0, 1);
+        var box = new GameObject("box").AddComponent<SetBox>();
+        box.moveObj = new[] { new GameObject("divider").transform, new GameObject("cube box").transform };
+        box.sps = spots;
+        new GameObject("dummy", typeof(DummyRobot)).GetComponent<DummyRobot>().sps = spots;
         Host.Frame();
+        Assert.Equal(new Vector3(0, 0, 0.9f), box.moveObj[0].position);
+        Assert.Equal(spots[1].position, box.moveObj[1].position);
+        Assert.Equal(spots[1].position, GameObject.Find("dummy").transform.position);
 
         game.floorDetection.SendMessage("OnCollisionEnter", new Collision(Robot()));
         game.farGoals[1].SendMessage("OnTriggerStay", star.collider);
