@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-    static void Main(string[] args)
+    static void Main()
     {
         Host.Reset();
         Host.AddLevel("Login", Login);
