@@ -127,7 +127,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static void Label(Rect position, string text) { Record(new GUIContent(text), skin.label, false); }
         public static void Label(Rect position, Texture image) { Record(new GUIContent(image), skin.label, false); }
         public static void Label(Rect position, string text, GUIStyle style) { Record(new GUIContent(text), style, false); }
         public static void Label(Rect position, Texture image, GUIStyle style) { Record(new GUIContent(image), style, false); }
@@ -135,7 +134,6 @@ namespace UnityEngine
         public static void Box(Rect position, Texture image, GUIStyle style) { Record(new GUIContent(image), style, false); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record(new GUIContent(image), null, false); }
 
-        public static bool Button(Rect position, string text) { return Record(new GUIContent(text), skin.button, true); }
         public static bool Button(Rect position, Texture image) { return Record(new GUIContent(image), skin.button, true); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Record(new GUIContent(text), style, true); }
         public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Record(content, style, true); }
