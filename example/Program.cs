@@ -38,7 +38,8 @@ public static class Program
         }
 
         Console.WriteLine("== match: " + LevelInfo.current.name + ", " + RobotInfo.current.name +
-            ", start point " + (LevelInfo.currentStartingPoint == null ? "none" : LevelInfo.currentStartingPoint.name));
+            ", start point " + (LevelInfo.currentStartingPoint == null ? "none" : LevelInfo.currentStartingPoint.name) +
+            ", gripper holds " + (((HoldObject)UnityEngine.Object.FindObjectOfType(typeof(HoldObject))).holding ?? (object)"nothing"));
         Host.Press("Start");
         Show("program started", null);
         var ball = GameObject.Find("field ball");

@@ -69,10 +69,13 @@ public class MatchTests
     {
         Field("VEX COMPETITION", "redpoint1");
         var game = NothinButNet();
-        Host.Frame();
+        Host.Resources["Robots/Fantasticbot"] = Program.Robot("Fantasticbot", "armMotor", "clawMotor", "armPotentiometer");
+        Host.Frame(3);
         var hold = (HoldObject)Object.FindObjectOfType(typeof(HoldObject));
         var preload = hold.holding;
         Assert.Equal("preload", preload.name);
+        Assert.Equal(hold.transform, preload.GetComponent<HeldObject>().owner);
+        Assert.Equal(20 + 0.05f * 360, hold.grippers[0].Position, 3); // its threshold + 5 %
 
         var magnet = new GameObject("magnet").AddComponent<GoalMagnet>();
         magnet.target = game.redHighGoal.transform;

@@ -69,6 +69,9 @@ public class RobotTests
         Assert.True(input.InUse);
         Assert.Equal(600, lift.hingeJoint.motor.targetVelocity, 3);
         Assert.Equal(1.668f, lift.hingeJoint.motor.force, 3);
+        Host.Axes["Arm"] = 0;
+        Host.Frame(2);
+        Assert.Equal(0, lift.hingeJoint.motor.targetVelocity);
 
         RobotCControl.StartProgram();
         BinderData.Motors[5] = -64;
@@ -286,6 +289,7 @@ public class RobotTests
         var tread = Animated("tread", robot, 10);
         tread.position = 1;
         var treadMotor = Motor<RobotMotor>("treadMotor", tread);
+        RobotCControl.StartProgram(); // the program gives the motors' commands
         treadMotor.maxSpeed = 0.6f;
         treadMotor.command = 1;
         var intake = Part("intake", robot, typeof(BoxCollider), typeof(LineRenderer)).AddComponent<IntakeLauncher>();

@@ -366,6 +366,7 @@ namespace UnityEngine
         {
             bool was = InFrame;
             InFrame = true;
+            foreach (HingeJoint h in Object.FindObjectsOfType(typeof(HingeJoint))) h.Anchor();
             while (ToWake.Count > 0)
             {
                 var b = ToWake[0];
@@ -425,7 +426,6 @@ namespace UnityEngine
         {
             if (Application.levelToLoad != null) LoadLevel();
             WakePending();
-            foreach (HingeJoint h in Object.FindObjectsOfType(typeof(HingeJoint))) h.Anchor();
             InFrame = true;
             Time.Advance();
             foreach (var b in Live().Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
@@ -543,6 +543,7 @@ namespace UnityEngine
             }
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+            foreach (var h in copy.GetComponentsInChildren<HingeJoint>(true)) h.Anchor(true);
             foreach (var b in Tree(copy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
                 if (b.gameObject.activeInHierarchy) Wake(b);
             return comp != null ? map[comp] : copy;

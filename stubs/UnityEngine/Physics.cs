@@ -176,9 +176,10 @@ namespace UnityEngine
             return connectedBody == null ? r : Quaternion.Inverse(connectedBody.rotation) * r;
         }
 
-        internal void Anchor() { if (start == null) start = Relative(); }
+        // The rest pose: taken when the joint comes into the scene (added, instantiated or loaded).
+        internal void Anchor(bool again = false) { if (again || start == null) start = Relative(); }
 
-        // The body's turn about the joint axis since the joint came into the scene.
+        // The body's turn about the joint axis from its rest pose.
         public float angle
         {
             get

@@ -10,6 +10,7 @@ public class RobotMotor : MonoBehaviour {
     public float maxTorque = 1.668f;
     public float maxSpeed = 600;
     int channel = -1;
+    int givenIn; // the step the command was given in
 
     // The binder channel of the port the robot data connects the named device to, or -1.
     public static int FindChannel(string name, List<RobotInfo.Device> devices, RobotInfo.Device.Type type) {
@@ -34,6 +35,7 @@ public class RobotMotor : MonoBehaviour {
 
     public void RunMotor(float command) {
         this.command = command;
+        givenIn = Time.frameCount;
         foreach (var joint in drivenJoints)
             joint.Drive(command * maxTorque / drivenJoints.Length, Mathf.Abs(command) * maxSpeed);
     }
@@ -41,6 +43,8 @@ public class RobotMotor : MonoBehaviour {
     void FixedUpdate() {
         if (BinderData.EmulatorState == TEmulatorState.ESRunning)
             ApplyBinderCommand();
+        else if (givenIn != Time.frameCount)
+            command = 0; // a driver's command lasts for its step
         RunMotor(command);
     }
 }
