@@ -32,6 +32,15 @@ public class FrontEndTests
         Click(button);
     }
 
+    // Types into the open sign-in form and presses Enter, then lets it go.
+    static void Enter(string username, string password)
+    {
+        Host.Type("textUsername", username);
+        Host.Type("textPassword", password);
+        Host.Press("Return");
+        Host.Frame(2);
+    }
+
     static void NewUser(string username, string password)
     {
         Host.Type("textFirstname", "Ann");
@@ -70,7 +79,7 @@ public class FrontEndTests
         Assert.Contains("Your username or password are incorrect", Host.Drawn);
         Assert.IsType<NullSession>(Session.current);
         Click("toggle"); // remember me
-        SignIn("buttonSigninLocal", "ann", "pw");
+        Enter("ann", "pw");
         Assert.Equal("Ann Lee", Session.current.GetUserFullName());
 
         Session.current = new NullSession();
@@ -81,8 +90,8 @@ public class FrontEndTests
 
         Session.current = new NullSession();
         Host.Frame();
-        Click("tabCS2N");
-        SignIn("buttonSigninCS2N", "bob", "pw");
+        Click("tabCS2N", 2);
+        Enter("bob", "pw");
         Assert.IsType<CS2N>(Session.current);
         Assert.True(Session.current.IsOnline());
     }
@@ -110,6 +119,15 @@ public class FrontEndTests
         Host.Frame();
         Assert.DoesNotContain("DOWNLOAD NOW", Host.Drawn);
         Assert.Equal("Menu", Application.loadedLevelName);
+
+        // Back on the splash, it offers a newer version that CS2N has published.
+        CS2N.downloads.Add(new CS2N.Download { version = new System.Version(4, 1, 0), url = "http://www.cs2n.org/downloads/rvw-4.1.0" });
+        Application.LoadLevel("Login");
+        Host.Frame(2);
+        Assert.Contains("NEW VERSION: 4.1.0 AVAILABLE!", Host.Drawn);
+        Click("DOWNLOAD NOW");
+        Assert.Equal(new[] { "http://www.cs2n.org/downloads/rvw-4.1.0" }, Host.OpenedUrls);
+        CS2N.downloads.RemoveAt(1);
     }
 
     [Fact]

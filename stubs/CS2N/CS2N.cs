@@ -2,6 +2,7 @@
 // competition scores to. It can't be had here: this plain stand-in answers from memory, with no network.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class CS2N : Session
@@ -13,6 +14,10 @@ public class CS2N : Session
 		public Version version;
 		public string url;
 	}
+
+	// The versions the service has published.
+	public static List<Download> downloads = new List<Download> {
+		new Download { version = ProductInfo.current.version, url = "http://www.cs2n.org/downloads/rvw-" + ProductInfo.current.version } };
 
 	// The best score sent for each competition in this run.
 	static readonly Dictionary<string, float> bestScores = new Dictionary<string, float>();
@@ -34,8 +39,7 @@ public class CS2N : Session
 
 	public void ListVersions(Action<List<Download>> callback)
 	{
-		var version = ProductInfo.current.version;
-		callback(new List<Download> { new Download { version = version, url = "http://www.cs2n.org/downloads/rvw-" + version } });
+		callback(downloads.OrderByDescending(d => d.version).ToList());
 	}
 
 	public void GetDownloadUrl(Download download, Action<string> callback)

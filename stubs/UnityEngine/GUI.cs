@@ -1,9 +1,11 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin, Event).
 // Unity can't be had here and nothing is drawn: each control records its text, else its texture's
 // name, in Host.Drawn; buttons, toggles and selection grids act on the click the host asks for,
-// and named text fields return what the host typed into them.
+// and named text fields return what the host typed into them. A key the host presses comes to
+// OnGUI as a KeyDown event, and the next frame as a KeyUp.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -85,6 +87,7 @@ namespace UnityEngine
         static GUISkin current;
         static string nextName;
         static bool clickUsed;
+        static MonoBehaviour drawing;
 
         public static GUISkin skin { get { return current ?? defaultSkin; } set { current = value; } }
         public static bool enabled { get; set; }
@@ -95,10 +98,33 @@ namespace UnityEngine
         {
             Host.Drawn = new List<string>();
             Event.current = new Event { mousePosition = new Vector2(Host.Mouse.x, Screen.height - Host.Mouse.y) };
+            string key = Host.pressed.FirstOrDefault(p => Enum.IsDefined(typeof(KeyCode), p));
+            if (Host.keyHeld != KeyCode.None)
+            {
+                Event.current.type = EventType.KeyUp;
+                Event.current.keyCode = Host.keyHeld;
+                Host.keyHeld = KeyCode.None;
+            }
+            else if (key != null)
+            {
+                Event.current.type = EventType.KeyDown;
+                Event.current.keyCode = Host.keyHeld = (KeyCode)Enum.Parse(typeof(KeyCode), key);
+            }
             enabled = true;
             current = null;
             tooltip = string.Empty;
             clickUsed = false;
+        }
+
+        // As Unity does, an input event goes to the windows a script drew last before its OnGUI.
+        internal static void Draw(MonoBehaviour b)
+        {
+            var last = b.windows;
+            b.windows = new List<Action>();
+            if (Event.current.type != EventType.Repaint)
+                foreach (var w in last) w();
+            drawing = b;
+            Engine.Call(b, "OnGUI");
         }
 
         internal static void EndPass()
@@ -179,7 +205,8 @@ namespace UnityEngine
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
             Record(new GUIContent(text), skin.window, false);
-            func(id);
+            drawing.windows.Add(() => func(id));
+            if (Event.current.type == EventType.Repaint) func(id);
             return clientRect;
         }
         public static void FocusWindow(int windowID) { }

@@ -12,6 +12,7 @@ namespace UnityEngine
         internal static readonly HashSet<string> pressed = new HashSet<string>();
         internal static readonly Dictionary<string, string> typed = new Dictionary<string, string>();
         internal static string click;
+        internal static KeyCode keyHeld;
 
         public static List<string> Drawn = new List<string>();
         public static ResourceTable Resources = new ResourceTable();
@@ -45,6 +46,7 @@ namespace UnityEngine
             pressed.Clear();
             typed.Clear();
             click = null;
+            keyHeld = KeyCode.None;
             Application.levelToLoad = null;
             Drawn = new List<string>();
             Resources = new ResourceTable();

@@ -197,6 +197,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
+        internal List<Action> windows = new List<Action>(); // the windows its last OnGUI drew
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.Pending { owner = this, method = methodName, at = Time.time + time }); }
@@ -441,7 +442,7 @@ namespace UnityEngine
             }
             foreach (var b in Live()) Call(b, "LateUpdate");
             GUI.BeginPass();
-            foreach (var b in Live()) Call(b, "OnGUI");
+            foreach (var b in Live()) GUI.Draw(b);
             GUI.EndPass();
             Input.EndFrame();
             foreach (var o in ToDestroy.ToList()) DestroyNow(o);
