@@ -286,20 +286,20 @@ public class MatchTests
     }
 
     [Fact]
-    public void InTheZoneGoalsKeepTheirBestZoneAndParkingCountsTheAllianceZoneOrAnyInSkills()
+    public void InTheZoneScoresGoalsInTheirBestZoneParkingAndTheAutonWinnerOrAllForThePlayerInSkills()
     {
         foreach (var skills in new[] { false, true })
         {
             Field(skills ? "ROBOT SKILLS" : "VEX COMPETITION", "redpoint1");
             new GameObject("In The Zone").AddComponent<InTheZone>().background = Board();
-            var zones = new[] { GoalZones.ten, GoalZones.twenty }.Select(z =>
+            var zones = new[] { GoalZones.ten, GoalZones.twenty, GoalZones.five, GoalZones.twenty }.Select((z, i) =>
             {
                 var zone = new GameObject("zone").AddComponent<GoalZone>();
-                zone.zoneColor = AllianceColor.Red;
+                zone.zoneColor = i < 3 ? AllianceColor.Red : AllianceColor.Blue;
                 zone.zone = z;
                 return zone;
             }).ToArray();
-            var goals = new[] { AllianceColor.Red, AllianceColor.Blue }.Select(color =>
+            var goals = new[] { AllianceColor.Red, AllianceColor.Blue, AllianceColor.Red }.Select(color =>
             {
                 var goal = new GameObject("goal", typeof(MobileGoal), typeof(StackCounter), typeof(HeldObject));
                 goal.GetComponent<StackCounter>().goalColor = color;
@@ -331,8 +331,31 @@ public class MatchTests
             foreach (var p in parking) p.SendMessage("OnTriggerEnter", Robot());
             Assert.True(parking[0].isRobotParked());
             Assert.Equal(skills, parking[1].isRobotParked());
-            parking[0].SendMessage("OnTriggerExit", Robot());
+            foreach (var p in parking) p.SendMessage("OnTriggerExit", Robot());
             Assert.False(parking[0].isRobotParked());
+            Host.Frame();
+            if (skills)
+            {
+                Assert.Equal(new[] { "10", "0" }, Totals()); // the blue goal scores for the player
+                continue;
+            }
+
+            goals[0].GetComponent<HeldObject>().owner = null;
+            send(1, "OnTriggerStay", goals[0]);
+            send(0, "OnTriggerStay", goals[2]);
+            send(2, "OnTriggerStay", goals[2]);
+            Assert.Equal(GoalZones.ten, goals[2].currentZone);
+            send(3, "OnTriggerStay", goals[1]);
+            parking[0].SendMessage("OnTriggerEnter", Robot());
+            RobotCControl.StartProgram();
+            Host.Frame();
+            Assert.Equal(new[] { "32", "20" }, Totals());
+            Host.Frame(760);
+            Assert.Equal(new[] { "42", "20" }, Totals());
+            RobotCControl.StartProgram();
+            Host.Frame(105 * 50 + 10);
+            Assert.Equal("board 42 20 0:00 5 Point Zone: 00 00 10 Point Zone: 10 00 20 Point Zone: 20 20 Parking: 02 00 " +
+                "Autonomous: 10 00", string.Join(" ", Host.Drawn));
         }
     }
 

@@ -42,7 +42,7 @@ public class GoalZone : MonoBehaviour
             return;
         if(mg.currentZone == GoalZones.twenty)
             return;
-        if(mg.currentZone == GoalZones.ten && zone == GoalZones.none)
+        if(mg.currentZone == GoalZones.ten && zone == GoalZones.five)
             return;
         
         mg.currentZone = zone;
