@@ -139,8 +139,7 @@ public class MatchTests
         Assert.Equal(new[] { "http://www.cs2n.org/competitions/vex-nothingbutnet-Rskills-2015-16" }, Host.OpenedUrls);
     }
 
-    [Fact]
-    public void StarstruckScoresZonesHeldAndFloatingObjectsTheAutonBonusTheCubeAndTheEndBonus()
+    static Starstruck StarstruckField()
     {
         Field("VEX COMPETITION", "redpoint1");
         new GameObject("Input", typeof(InputController));
@@ -157,6 +156,14 @@ public class MatchTests
         var cube = Ball("gameCube", "Cube");
         cube.SetActive(false);
         game.cube = cube.transform;
+        return game;
+    }
+
+    [Fact]
+    public void StarstruckScoresZonesHeldAndFloatingObjectsTheAutonBonusTheCubeElevationAndTheEndBonus()
+    {
+        var game = StarstruckField();
+        var cube = game.cube.gameObject;
         var star = Ball("gameStar");
         var spots = Enumerable.Range(0, 4).Select(i => new GameObject("start spot").transform).ToArray();
         spots[1].position = new Vector3(2, 0, 1);
@@ -184,8 +191,22 @@ public class MatchTests
         cube.SendMessage("OnCollisionEnter", new Collision(star.collider));
         Host.Frame(2);
         Assert.Equal(new[] { "10", "1" }, Totals());
+        game.loadingBounds = new Bounds(new Vector3(1, 1, 2), 2 * Vector3.one);
+        game.floorDetection.SendMessage("OnCollisionExit", new Collision(Robot()));
+        CM().currentRobot.transform.position = new Vector3(1, 1, 2);
+        Host.Frame();
+        Assert.Equal("22", Totals()[0]); // high elevation
+        game.floorDetection.SendMessage("OnCollisionEnter", new Collision(Robot()));
         Host.Frame(30 * 50 + 10);
         Assert.Contains("You scored 14 points", Host.Drawn);
+
+        game = StarstruckField();
+        Host.Frame();
+        game.floorDetection.SendMessage("OnCollisionEnter", new Collision(Robot()));
+        game.nearGoals[1].SendMessage("OnTriggerStay", Ball("gameStar").collider);
+        RobotCControl.StartProgram();
+        Host.Frame(760);
+        Assert.Equal(new[] { "1", "1" }, Totals()); // a tie: no auton bonus
     }
 
     static TurningPoint TurningPointField(string level, string start)
@@ -227,6 +248,7 @@ public class MatchTests
         var redSide = new GameObject("red side");
         redSide.transform.parent = flag.transform;
         redSide.AddComponent<ToggleCollision>().color = AllianceColor.Red;
+        flag.transform.eulerAngles = new Vector3(0, 0, 10); // a tilted flag turns as a straight one
         var floorCap = Cap(AllianceColor.Red, true);
         var lostCap = Cap(AllianceColor.Red, true);
         var postCap = Cap(AllianceColor.Blue, false);
@@ -248,6 +270,9 @@ public class MatchTests
         Assert.Equal(TEmulatorState.ESPausedProgram, RobotCControl.state);
         Assert.True(postCap.GetComponent<Cap>().capped);
         Assert.Equal(post.transform.position, postCap.transform.position);
+        var secondCap = Cap(AllianceColor.Blue, false);
+        post.SendMessage("OnTriggerStay", secondCap.transform.Find("rim").collider);
+        Assert.Equal(Vector3.zero, secondCap.transform.position); // the post keeps its cap
 
         RobotCControl.StartProgram();
         Host.Frame(105 * 50 + 10);

@@ -86,6 +86,12 @@ public class RobotTests
         Assert.Equal(0, lift.hingeJoint.motor.targetVelocity);
         Assert.Equal(lift.stickingTorque, lift.hingeJoint.motor.force);
         Assert.Equal(30, lift.Position, 3);
+
+        BinderData.Motors[5] = 127;
+        Host.Frame();
+        control.GetComponent<ChallengeManager>().currentRobot.GetComponent<RobotControl>().Deactivate();
+        Host.Frame();
+        Assert.Equal(0, lift.hingeJoint.motor.targetVelocity); // its joints are driven by nothing
     }
 
     [Fact]
@@ -256,7 +262,7 @@ public class RobotTests
     }
 
     [Fact]
-    public void GripperGripsOnlyPastItsThresholdAndLetsGoPastTheBreakDistance()
+    public void GripperGripsOnlyPastItsThresholdAndKeepsThePayloadAtItsGrabOffset()
     {
         Start();
         var hold = Robot().GetComponentsInChildren<HoldObject>()[0];
@@ -272,8 +278,9 @@ public class RobotTests
         hold.grippers[0].Position = 21;
         Host.Frame();
         Assert.Equal(20 + 0.05f * 360, hold.grippers[0].Position, 3);
-        Assert.False(hold.gripped);
-        Assert.Null(ball.GetComponent<HeldObject>().owner);
+        Host.Frame();
+        Assert.Equal(hold.transform, ball.GetComponent<HeldObject>().owner); // not let go by the break check
+        Assert.Equal(new Vector3(0, 0.2f, 0), ball.transform.position);
     }
 
     [Fact]

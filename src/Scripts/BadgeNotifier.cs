@@ -73,6 +73,8 @@ public class BadgeNotifier : MonoBehaviour {
 						} else {
 							set = set.Skip(motivation_achievement.GetOrdinal()-4);
 						}
+					} else {
+						set = set.Take(4);
 					}
 					size = 4;
 				}

@@ -312,12 +312,12 @@ public class IntakeLauncher : MonoBehaviour, ComponentPuppet, ComponentSerialize
 				GUILayout.EndArea();
 				slideNum = GUI.VerticalSlider(sliderRect, slideNum, platformMaxPower, 0, slideLine, slideButton);	
 				
-				if (Input.GetKeyUp(KeyCode.UpArrow) && slideNum < platformMaxPower)
+				if (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.UpArrow && slideNum < platformMaxPower)
 				{
 					slideNum = slideNum + 1;
 				}
 				
-				if (Input.GetKeyUp (KeyCode.DownArrow) && slideNum > 0)
+				if (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.DownArrow && slideNum > 0)
 				{
 					slideNum = slideNum - 1;
 				}

@@ -94,8 +94,6 @@ public class NothinButNetGame : MonoBehaviour {
     
     cm = (ChallengeManager)FindObjectOfType(typeof(ChallengeManager));
     cm.RobotLoaded += OnRobotLoaded;
-    //if the challenge manager had a robot before us
-    if (cm.currentRobot) OnRobotLoaded(cm.currentRobot.transform);
 
     switch (LevelInfo.current.name.ToLower()) {
       case vexCompetition:
@@ -133,6 +131,8 @@ public class NothinButNetGame : MonoBehaviour {
 
     teamColor = LevelInfo.TeamColor == AllianceColor.Blue ? AllianceColor.Blue : AllianceColor.Red;
     if (teamColor == AllianceColor.Blue) loadingIdx = 1;
+    //if the challenge manager had a robot before us
+    if (cm.currentRobot) OnRobotLoaded(cm.currentRobot.transform);
     loadingBounds = loadingZones[loadingIdx].bounds;
     if (isPSkills || isRSkills) {
       dummyRobot.SetActive(false);
@@ -169,6 +169,7 @@ public class NothinButNetGame : MonoBehaviour {
             break;
 
           preload.name = "ball";
+          Destroy(preload);
         }
         if (!isPSkills && !isRSkills)
           numOfBalls--;
@@ -428,7 +429,7 @@ public class NothinButNetGame : MonoBehaviour {
         }
         if (GUILayout.Button(GUIContent.none, addBallButton)) {
           if (!isLoading) {
-            StartCoroutine(AddBall());
+            StartCoroutine(AddBall(AllianceColor.None));
             numOfBalls--;
           }
         }
@@ -465,7 +466,7 @@ public class NothinButNetGame : MonoBehaviour {
             if (GUILayout.Button(GUIContent.none, addBallButton)) 
             {
               if (!isLoading) {
-                StartCoroutine(AddBall());
+                StartCoroutine(AddBall(AllianceColor.Red));
                 redBalls--;
                 }
             }
@@ -497,7 +498,7 @@ public class NothinButNetGame : MonoBehaviour {
             }
             if (GUILayout.Button(GUIContent.none, addBallButton)) {
               if (!isLoading) {
-                StartCoroutine(AddBall());
+                StartCoroutine(AddBall(AllianceColor.Blue));
                 blueBalls--;
                 }
             }
@@ -513,7 +514,7 @@ public class NothinButNetGame : MonoBehaviour {
     }
   }
 
-  IEnumerator AddBall() {
+  IEnumerator AddBall(AllianceColor bank) {
     isLoading = true;
     string tempRed = loadingRedMessage;
     string tempBlue = loadingBlueMessage;
@@ -539,10 +540,13 @@ public class NothinButNetGame : MonoBehaviour {
           break;
 
         preload.name = "ball";
+        Destroy(preload);
       }
     } else {
       inZone = false;
-      numOfBalls++;
+      if (bank == AllianceColor.Red) redBalls++;
+      else if (bank == AllianceColor.Blue) blueBalls++;
+      else numOfBalls++;
     }
     
     isLoading = false;

@@ -9,7 +9,7 @@ public class ResetSimulationController : MonoBehaviour
     cm = (ChallengeManager)FindObjectOfType(typeof(ChallengeManager));
   }
 
-  void FixedUpdate () 
+  void Update () 
   {
 	  if (Input.GetButtonDown ("Start")) 
     {

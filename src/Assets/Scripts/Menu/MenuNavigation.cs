@@ -191,9 +191,9 @@ public class MenuNavigation : MonoBehaviour
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
 
-        GUILayout.EndVertical();
-
         GUILayout.EndArea();
+
+        GUILayout.EndVertical();
         GUILayout.EndArea();
 
         GUILayout.BeginArea(closeButton2Rect);
@@ -246,7 +246,7 @@ public class MenuNavigation : MonoBehaviour
             RobotPreviewObject.GetComponent<RobotPreview>().enabled = true;
             PreviewCameraObject.GetComponent<Camera>().enabled = true;
         }
-        else if (GUILayout.Button(GUIContent.none, chooseRobotButtonActive))
+        else if (bRobotPageActive && GUILayout.Button(GUIContent.none, chooseRobotButtonActive))
         { }
         GUI.Label(new Rect(0, 0, 197, 44), RobotInfo.current.name.ToUpper(), whiteLabelTextStyle);
         GUILayout.EndArea();
@@ -264,7 +264,7 @@ public class MenuNavigation : MonoBehaviour
             RobotPreviewObject.GetComponent<RobotPreview>().enabled = false;
             PreviewCameraObject.GetComponent<Camera>().enabled = false;
         }
-        else if (GUILayout.Button(new GUIContent(string.Empty, string.Empty), chooseGameModeButtonActive))
+        else if (bGameModePageActive && GUILayout.Button(new GUIContent(string.Empty, string.Empty), chooseGameModeButtonActive))
         { }
         GUI.Label(new Rect(0, 0, 197, 44), LevelInfo.current.name, whiteLabelTextStyle);
         GUILayout.EndArea();
@@ -285,7 +285,7 @@ public class MenuNavigation : MonoBehaviour
             RobotPreviewObject.GetComponent<RobotPreview>().enabled = false;
             PreviewCameraObject.GetComponent<Camera>().enabled = false;
         }
-        else if (GUILayout.Button(new GUIContent(string.Empty, string.Empty), chooseStartPointButtonActive))
+        else if (bStartPointPageActive && GUILayout.Button(new GUIContent(string.Empty, string.Empty), chooseStartPointButtonActive))
         { }
         GUI.Label(new Rect(0, 0, 197, 44), startingPointLabel, whiteLabelTextStyle);
         GUILayout.EndArea();

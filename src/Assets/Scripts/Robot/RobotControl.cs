@@ -9,6 +9,8 @@ public class RobotControl : MonoBehaviour {
             m.enabled = false;
         foreach (var s in gameObject.FindComponentsInDescendents<RobotSensor>())
             s.enabled = false;
+        foreach (var j in gameObject.FindComponentsInDescendents<RobotJoint>())
+            j.Drive(0, 0);
     }
 
     public void turnOffPhysics() {

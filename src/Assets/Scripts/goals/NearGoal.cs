@@ -122,6 +122,7 @@ public class NearGoal : RobotCollisionBehaviour
 		if (CollisionExitIsEndRobot(c))
 		{
 			hasRobot = false;
+			robot.current = ZonedObject.Zone.none;
 		}
 	}
     /*

@@ -39,7 +39,7 @@ public class IRSeeker : RobotSensor {
 
 				for (int i=0; i<numDirections; i++) {
 					var a = fieldOfView * ((i + 0.5f) / numDirections - 0.5f);
-					strengths[i] = Mathf.Lerp(distanceStrength, 0, Mathf.Abs(a - angle) / bleedAngle);
+					strengths[i] = Mathf.Max(strengths[i], Mathf.Lerp(distanceStrength, 0, Mathf.Abs(a - angle) / bleedAngle));
 				}
 			} else {
 				occlusions.Add(new []{ hit.point, b.transform.position });

@@ -48,7 +48,7 @@ public class Starstruck : MonoBehaviour
     public GameObject preloadPrefab;
     public Transform currentRobot;
 
-    Bounds loadingBounds;
+    public Bounds loadingBounds;
 
     private bool joysticksDenied;
     public Texture2D noJoysticksImage;
@@ -212,6 +212,7 @@ public class Starstruck : MonoBehaviour
                     ballInstance.name = "gameStar";
                     if (holder.Hold(ballInstance.rigidbody)) break;
                     ballInstance.name = "gameStar";
+                    Destroy(ballInstance);
 
                 }
             }
@@ -259,7 +260,7 @@ public class Starstruck : MonoBehaviour
                         blueBonus = auntonBonus;
                         redBonus = 0;
                     }
-					else
+					else if (redTotal > blueTotal)
                     {
                         blueBonus = 0;
                         redBonus = auntonBonus;

@@ -53,7 +53,7 @@ public class FlagCap : MonoBehaviour
                 t.DORotate(realAngles, snapSpeed * 360.0f).SetSpeedBased();
             }
         } else {
-            if (capped) {
+            if (capped && entryCap == t) {
                 t.position = transform.position;
                 t.eulerAngles = cap.realTime;
             }

@@ -64,7 +64,7 @@ public class ToggleCollision : RobotCollisionBehaviour {
         }
 
         Vector3 relativeVelocity = col.relativeVelocity;
-        relativeVelocity = transform.eulerAngles - relativeVelocity;
+        relativeVelocity = -relativeVelocity;
 
         toggleForce = -relativeVelocity.z;
 

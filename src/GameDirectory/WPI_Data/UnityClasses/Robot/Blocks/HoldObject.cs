@@ -206,7 +206,8 @@ public class HoldObject : MonoBehaviour, ComponentPuppet, IHoldObject {
 
 	void LateUpdate() {
 		if (holding != null &&
-		    Vector3.Distance(holding.transform.position, transform.TransformPoint(transform.localPosition + holding.GetComponent<HeldObject>().positionOffset[robotIndex])) > breakDistance) {
+		    Vector3.Distance(holding.transform.position, !matchPayloadRotation ? holding.transform.TransformDirection(holdingPosition) + transform.position
+		                     : transform.TransformPoint(transform.localPosition + holding.GetComponent<HeldObject>().positionOffset[robotIndex])) > breakDistance) {
 			Release();
 		}
 	}
