@@ -18,7 +18,7 @@ public class Cap : MonoBehaviour
     }
 
     // The euler angles that lay the cap flat with the same face up.
-    public Vector3 realTime {
+    public Vector3 flatAngles {
         get { return new Vector3(Vector3.Dot(transform.up, Vector3.up) < 0 ? 180 : 0, transform.eulerAngles.y, 0); }
     }
 }

@@ -49,13 +49,12 @@ public class FlagCap : MonoBehaviour
                 entryCap = t;
                 capped = cap.capped = true;
                 t.DOMove(transform.position, snapSpeed).SetSpeedBased();
-                Vector3 realAngles = cap.realTime;
-                t.DORotate(realAngles, snapSpeed * 360.0f).SetSpeedBased();
+                t.DORotate(cap.flatAngles, snapSpeed * 360.0f).SetSpeedBased();
             }
         } else {
             if (capped && entryCap == t) {
                 t.position = transform.position;
-                t.eulerAngles = cap.realTime;
+                t.eulerAngles = cap.flatAngles;
             }
         }
     }
