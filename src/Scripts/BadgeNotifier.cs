@@ -63,7 +63,7 @@ public class BadgeNotifier : MonoBehaviour {
 				                    motivationWindowStyle.fixedWidth, motivationWindowStyle.fixedHeight);
 				GUI.BeginGroup (box, motivationWindowStyle);
 				
-				var set = ((IEnumerable<AchievementRef>)LevelInfo.current.achievements).DeRef()
+				var set = LevelInfo.current.achievements.DeRef()
 					.Where(badge => badge.GetLevel() == Achievement.Level.Motivation);
 				int size = set.Count();
 				if ( size > 4 ) { // we have more than will fit, reduce to four
@@ -82,7 +82,7 @@ public class BadgeNotifier : MonoBehaviour {
 				foreach (var ach in set) {
 					if (ach.passed) {
 						Rect achbox = new Rect((motivationWindowStyle.fixedWidth - 80*size)/2 + 80 * count,50,70,70);
-						GUI.Label(achbox, new GUIContent((Texture)ach.icon.GetImage(), ach.slug), GUIStyle.none);
+						GUI.Label(achbox, new GUIContent(ach.icon.GetImage(), ach.slug), GUIStyle.none);
 					}
 					count++;
 				}
@@ -106,7 +106,7 @@ public class BadgeNotifier : MonoBehaviour {
 				GUILayout.Space(37);
 				GUILayout.BeginHorizontal ();
 				GUILayout.FlexibleSpace();
-				GUILayout.Label((Texture)progress_achievement.icon.GetImage(), GUIStyle.none, GUILayout.Width(230), GUILayout.Height(230));
+				GUILayout.Label(progress_achievement.icon.GetImage(), GUIStyle.none, GUILayout.Width(230), GUILayout.Height(230));
 				GUILayout.FlexibleSpace();
 				GUILayout.EndHorizontal ();
 				GUILayout.Space(8);
@@ -128,7 +128,7 @@ public class BadgeNotifier : MonoBehaviour {
 				GUILayout.EndArea();
 			} else if (mastery_achievement != null) {
 				if (movie == null) {
-					movie = Resources.Load<MovieTexture>(((ResourceImage)(object)mastery_achievement.icon).src);
+					movie = Resources.Load<MovieTexture>(((ResourceImage)mastery_achievement.icon).src);
 					movie.loop = false;
 					AudioSource source = GameObject.Find("Camera").GetComponent<AudioSource>();
 					source.clip = movie.audioClip;

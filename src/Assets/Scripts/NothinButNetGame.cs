@@ -163,7 +163,7 @@ public class NothinButNetGame : MonoBehaviour {
       for (int i = 0; i < preloadsCount; i++) {
         var gripperPos = robot.FindComponentsInDescendents<IHoldObject>();
         foreach (var gripper in gripperPos) {
-          var preload = Instantiate(preloadPrefab, ((Component)gripper).transform.position, ((Component)gripper).transform.rotation) as GameObject;
+          var preload = Instantiate(preloadPrefab, gripper.transform.position, gripper.transform.rotation) as GameObject;
           preload.name = "preload";
           if (gripper.Hold(preload.rigidbody))
             break;
@@ -532,7 +532,7 @@ public class NothinButNetGame : MonoBehaviour {
     if (emptyLoads > 0) {
       var grippers = currentRobot.FindComponentsInDescendents<IHoldObject>();
       foreach (var gripper in grippers) {
-        var preload = Instantiate(preloadPrefab, ((Component)gripper).transform.position, ((Component)gripper).transform.rotation) as GameObject;
+        var preload = Instantiate(preloadPrefab, gripper.transform.position, gripper.transform.rotation) as GameObject;
 
         //this should avoid bugs caused by the cache.
         preload.name = "preload";

@@ -28,30 +28,26 @@ public class BoundPosition : MonoBehaviour
 		}
 		else
 		{
-			Vector3 position2 = base.transform.position;
-			if (position2.x < -this.maxX && !this.once)
+			if (position.x < -this.maxX && !this.once)
 			{ 
         //file object lost
 				this.once = true;
 			}
 		}
-		Vector3 position3 = base.transform.position;
-		if (position3.z > this.maxZ && !this.once)
+		if (position.z > this.maxZ && !this.once)
 		{
       //file object lost
 			this.once = true;
 		}
 		else
 		{
-			Vector3 position4 = base.transform.position;
-			if (position4.z < -this.maxZ && !this.once)
+			if (position.z < -this.maxZ && !this.once)
 			{ 
         //file object lost
 				this.once = true;
 			}
 		}
-		Vector3 position5 = base.transform.position;
-		if (position5.y < -this.maxY && !this.once)
+		if (position.y < -this.maxY && !this.once)
 		{
       //file object lost
 			this.once = true;

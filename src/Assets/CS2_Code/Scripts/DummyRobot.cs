@@ -6,7 +6,7 @@ public class DummyRobot : MonoBehaviour
 
     void Awake()
     {
-        switch (LevelInfo.currentStartingPoint.name.ToString())
+        switch (LevelInfo.currentStartingPoint.name)
         {
             case "redpoint1":
                 transform.position = sps[1].position;

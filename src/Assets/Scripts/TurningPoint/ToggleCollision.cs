@@ -63,10 +63,7 @@ public class ToggleCollision : RobotCollisionBehaviour {
             }
         }
 
-        Vector3 relativeVelocity = col.relativeVelocity;
-        relativeVelocity = -relativeVelocity;
-
-        toggleForce = -relativeVelocity.z;
+        toggleForce = col.relativeVelocity.z;
 
         if (toggleForce >= forceTriggerHit)
         {
