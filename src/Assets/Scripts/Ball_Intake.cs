@@ -156,7 +156,7 @@ public class IntakeLauncher : MonoBehaviour, ComponentPuppet, ComponentSerialize
     {
         intakeCommand = intakeMotor.command;     
         intakeCommand = intakeCommand != intakeCommand || intakeCommand < 0 ? intakeCommand : 0;
-        this.ejectVelocity = this.intakeCommand * this.maxVelocity / (this.platformMaxPower / 127.0f);
+        this.ejectVelocity = this.intakeCommand * this.maxVelocity / (this.platformMaxPower / RobotMotor.maxPower);
         
 		if (holding.First() != null)
 		{

@@ -55,7 +55,7 @@ public class BoundPositionDropZone : MonoBehaviour
 	{
     Vector3 position;
     ZonedObject.Zone zone = base.transform.GetComponent<ZonedObject>().previous;
-    position.x = UnityEngine.Random.Range(-1.47f, 1.47f);
+    position.x = UnityEngine.Random.Range(-dropX, dropX);
     position.y = dropY;
     switch (zone) {
       case ZonedObject.Zone.blueFar: position.z = farZ; break;

@@ -21,7 +21,7 @@ public class IRSeeker : RobotSensor {
     }
 
 	protected override void RunSensor() {
-		var strengths = new float[9];
+		var strengths = new float[numDirections];
 		seenBeacons.Clear ();
 		occlusions.Clear ();
 
