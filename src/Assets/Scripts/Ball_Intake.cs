@@ -71,11 +71,11 @@ public class IntakeLauncher : MonoBehaviour, ComponentPuppet, ComponentSerialize
 
     public void PutData(object data)
     {
-		Hashtable data0 = (Hashtable)data;
+		Hashtable table = (Hashtable)data;
 		foreach (var h in holding)
 			if (h != null)
 				h.GetComponent<HeldObject>().owner = null;
-		var objIds = (int[])data0["objId"];
+		var objIds = (int[])table["objId"];
 		IEnumerable<SharedObjectProperties> sharedObjs = FindObjectsOfType(typeof(SharedObjectProperties)).Cast<SharedObjectProperties>();
 		holding = objIds.Select(i => i < 0 ? null : sharedObjs.First(so => so.ID == i).rigidbody).ToArray();
 		foreach (var h in holding)

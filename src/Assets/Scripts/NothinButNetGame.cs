@@ -161,8 +161,8 @@ public class NothinButNetGame : MonoBehaviour {
           robot.FindComponentInDescendents<IntakeLauncher>().holding.Where(a => a == null).Count();
 
       for (int i = 0; i < preloadsCount; i++) {
-        var gripperPos = robot.FindComponentsInDescendents<IHoldObject>();
-        foreach (var gripper in gripperPos) {
+        var grippers = robot.FindComponentsInDescendents<IHoldObject>();
+        foreach (var gripper in grippers) {
           var preload = Instantiate(preloadPrefab, gripper.transform.position, gripper.transform.rotation) as GameObject;
           preload.name = "preload";
           if (gripper.Hold(preload.rigidbody))

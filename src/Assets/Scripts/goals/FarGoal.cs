@@ -131,15 +131,15 @@ public class FarGoal : RobotCollisionBehaviour
 	{
 		if (color == Zone.blue)
 		{
-			foreach (ZonedObject objectList in stars)
+			foreach (ZonedObject zonedObject in stars)
 			{
-				objectList.current = ZonedObject.Zone.blueFar;
-				objectList.previous = ZonedObject.Zone.blueFar;
+				zonedObject.current = ZonedObject.Zone.blueFar;
+				zonedObject.previous = ZonedObject.Zone.blueFar;
 			}
-			foreach (ZonedObject objectList in box)
+			foreach (ZonedObject zonedObject in box)
 			{
-				objectList.current = ZonedObject.Zone.blueFar;
-				objectList.previous = ZonedObject.Zone.blueFar;
+				zonedObject.current = ZonedObject.Zone.blueFar;
+				zonedObject.previous = ZonedObject.Zone.blueFar;
 			}
 			if (hasRobot)
 			{
@@ -148,15 +148,15 @@ public class FarGoal : RobotCollisionBehaviour
 		}
 		else
 		{
-			foreach (ZonedObject objectList in stars)
+			foreach (ZonedObject zonedObject in stars)
 			{
-				objectList.current = ZonedObject.Zone.redFar;
-				objectList.previous = ZonedObject.Zone.redFar;
+				zonedObject.current = ZonedObject.Zone.redFar;
+				zonedObject.previous = ZonedObject.Zone.redFar;
 			}
-			foreach (ZonedObject objectList in box)
+			foreach (ZonedObject zonedObject in box)
 			{
-				objectList.current = ZonedObject.Zone.redFar;
-				objectList.previous = ZonedObject.Zone.redFar;
+				zonedObject.current = ZonedObject.Zone.redFar;
+				zonedObject.previous = ZonedObject.Zone.redFar;
 			}
 			if (hasRobot)
 			{

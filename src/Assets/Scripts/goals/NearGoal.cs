@@ -139,23 +139,23 @@ public class NearGoal : RobotCollisionBehaviour
 			{
 				robot.current = ZonedObject.Zone.blueNear;
 			}
-			foreach (ZonedObject objectList in stars)
+			foreach (ZonedObject zonedObject in stars)
 			{
-                if (objectList.current == ZonedObject.Zone.blueFar)
+                if (zonedObject.current == ZonedObject.Zone.blueFar)
                 {
                     return;
                 }
-                    objectList.current = ZonedObject.Zone.blueNear;
-                    objectList.previous = ZonedObject.Zone.blueNear;
+                    zonedObject.current = ZonedObject.Zone.blueNear;
+                    zonedObject.previous = ZonedObject.Zone.blueNear;
             }
-			foreach (ZonedObject objectList in box)
+			foreach (ZonedObject zonedObject in box)
 			{
-                if (objectList.current == ZonedObject.Zone.blueFar)
+                if (zonedObject.current == ZonedObject.Zone.blueFar)
                 {
                     return;
                 }
-                    objectList.current = ZonedObject.Zone.blueNear;
-                    objectList.previous = ZonedObject.Zone.blueNear;
+                    zonedObject.current = ZonedObject.Zone.blueNear;
+                    zonedObject.previous = ZonedObject.Zone.blueNear;
             }
 		}
 		else
@@ -164,23 +164,23 @@ public class NearGoal : RobotCollisionBehaviour
             {   
             	robot.current = ZonedObject.Zone.redNear;
             }
-			foreach (ZonedObject objectList in stars)
+			foreach (ZonedObject zonedObject in stars)
 			{
-                if (objectList.current == ZonedObject.Zone.redFar)
+                if (zonedObject.current == ZonedObject.Zone.redFar)
                 {
                     return;
                 }
-                    objectList.current = ZonedObject.Zone.redNear;
-                    objectList.previous = ZonedObject.Zone.redNear;
+                    zonedObject.current = ZonedObject.Zone.redNear;
+                    zonedObject.previous = ZonedObject.Zone.redNear;
             }
-			foreach (ZonedObject objectList in box)
+			foreach (ZonedObject zonedObject in box)
 			{
-                if (objectList.current == ZonedObject.Zone.redFar)
+                if (zonedObject.current == ZonedObject.Zone.redFar)
                 {
                     return;
                 }
-                    objectList.current = ZonedObject.Zone.redNear;
-                    objectList.previous = ZonedObject.Zone.redNear;
+                    zonedObject.current = ZonedObject.Zone.redNear;
+                    zonedObject.previous = ZonedObject.Zone.redNear;
             }
 			if (hasRobot)
 			{

@@ -623,12 +623,12 @@ public class Starstruck : MonoBehaviour
 
     public bool HighElavation()
     {
-        Bounds RobotColl = currentRobot.GetComponent<RobotControl>().CalculateBounds();
-        Vector3 point = RobotColl.max;
+        Bounds robotBounds = currentRobot.GetComponent<RobotControl>().CalculateBounds();
+        Vector3 point = robotBounds.max;
 
         if (!loadingBounds.Contains(point)) return false;
 
-        point = RobotColl.min;
+        point = robotBounds.min;
        
         return (point.y >= 0.33);
 
